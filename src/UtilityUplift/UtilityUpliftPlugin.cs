@@ -3,7 +3,6 @@ using HarmonyLib;
 using SpaceWarp;
 using SpaceWarp.API.Mods;
 using BepInEx;
-using KSP.UI.Binding;
 using UnityEngine;
 using KSP.Modules;
 using KSP.Sim;
