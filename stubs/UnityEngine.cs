@@ -147,11 +147,7 @@ namespace UnityEngine
         public Transform parent
         {
             get => parentTransform;
-            set
-            {
-                parentTransform?.children.Remove(this);
-                (parentTransform = value)?.children.Add(this);
-            }
+            set => (parentTransform = value).children.Add(this);
         }
 
         public Vector3 position
