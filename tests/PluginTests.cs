@@ -42,16 +42,17 @@ namespace UtilityUplift.Tests
         }
 
         [Fact]
-        public void DockingMovesThePhysicsPartsOntoTheTargetPortAndRollsItOncePerPart()
+        public void DockingMovesThePhysicsPartsOntoTheTargetPortAndRollsItOnce()
         {
             var root = Part(PartPhysicsModes.Physics, new Transform());
             var child = Part(PartPhysicsModes.Physics, new Transform { parent = root.transform, localPosition = Vector3.up });
             var node = new Module_DockingNode { transform = new Transform { parent = root.transform, localPosition = Vector3.forward } };
-            var loose = Part(PartPhysicsModes.Physics, new Transform { localPosition = new Vector3(0f, 0f, -2f) });
+            // The loose part hangs from a frame turned a quarter, at (0, 0, -2) in the world.
+            var frame = new Transform { localRotation = Quaternion.Euler(0f, 90f, 0f) };
+            var loose = Part(PartPhysicsModes.Physics, new Transform { parent = frame, position = new Vector3(0f, 0f, -2f) });
             var unmoved = Part(PartPhysicsModes.None, new Transform { localPosition = new Vector3(5f, 0f, 0f) });
             node.partOwner = new PartOwner();
-            // The loose part comes first, while the port still stands where it was.
-            node.partOwner.Parts.AddRange(new[] { loose, root, null, unmoved });
+            node.partOwner.Parts.AddRange(new[] { root, loose, null, unmoved });
             // Facing heading 280, the target docks heading 100, which snaps to 90.
             var targetRotation = Quaternion.Euler(0f, 280f, 0f);
             var target = new Transform { localPosition = new Vector3(10f, 0f, 10f), localRotation = targetRotation };
@@ -65,7 +66,7 @@ namespace UtilityUplift.Tests
             Near(root.transform.position + root.transform.rotation * Vector3.up, child.transform.position);
             Near(Vector3.up, child.transform.localPosition);
             Near(new Vector3(5f, 0f, 0f), unmoved.transform.position);
-            Same(targetRotation * Quaternion.Euler(0f, 0f, 180f), target.rotation);
+            Same(targetRotation * Quaternion.Euler(0f, 0f, 90f), target.rotation);
             foreach (var moved in new[] { root, child, loose })
             {
                 Near(moved.transform.position, moved.ViewObject.Rigidbody.position);

@@ -48,6 +48,10 @@ namespace UtilityUplift
             // 2.22, which rounds to 2 and becomes 90.
             float currentAngle = Mathf.Round(lookRotation.eulerAngles.y / 45.0f) * 45.0f;
             Quaternion deltaRotation2 = Quaternion.Euler(0.0f, currentAngle, 0.0f);
+            // The target port turns by currentAngle once, however many parts are moved below.
+            otherDockingTransform.Rotate(0f, 0f, currentAngle, Space.Self);
+            // Where the port stood before its own part moves it, for every part alike.
+            Vector3 dockingPosition = transform.position;
             foreach (var component in otherPartBehavior.partOwner.Parts)
             {
                
@@ -55,16 +59,13 @@ namespace UtilityUplift
                 if (component != null && component.Model.PhysicsMode == PartPhysicsModes.Physics)
                 {
                     deltaRotation2.Normalize();
-                    // This runs once per physics part, so the target port turns by currentAngle
-                    // again for every such part.
-                    otherDockingTransform.Rotate(0f, 0f, currentAngle, Space.Self);
                     System.Console.Write("Angle is: " + currentAngle.ToString());
                     System.Console.Write(deltaRotation2);
                     //Rotate and position the part
                     Transform viewTransform = component.transform;
                     // Part offset from the docking transform, reused below to rotate about that
                     // transform.
-                    Vector3 targetPosition = viewTransform.position - transform.position;
+                    Vector3 targetPosition = viewTransform.position - dockingPosition;
                     Quaternion lhs = rotationBetweenTransforms * viewTransform.rotation; //Pitch and Yaw toward Target
                     Vector3 vector3 = viewTransform.position + (rotationBetweenTransforms * targetPosition) + positionOffset;
 
@@ -88,7 +89,7 @@ namespace UtilityUplift
                     // Moving the parent carries its children with it, so their saved local poses
                     // are written back afterwards.
                     viewTransform.SetPositionAndRotation(vector3, lhs);
-                    viewTransform.localPosition -= targetPosition;
+                    viewTransform.position -= targetPosition;
                     for (int index = 0; index < partBehaviorChildren.Length; ++index)
                     {
                         // The part itself is skipped here because it was placed above, and its
