@@ -47,7 +47,7 @@ namespace UtilityUplift
             // Snaps the heading to the nearest 45 degrees, so a heading of 100 gives 100 / 45 =
             // 2.22, which rounds to 2 and becomes 90.
             float currentAngle = Mathf.Round(lookRotation.eulerAngles.y / 45.0f) * 45.0f;
-            Quaternion deltaRotation2 = Quaternion.Euler(0.0f, currentAngle, 0.0f);
+            Quaternion deltaRotation = Quaternion.Euler(0.0f, currentAngle, 0.0f);
             // The target port turns by currentAngle once, however many parts are moved below.
             otherDockingTransform.Rotate(0f, 0f, currentAngle, Space.Self);
             // Where the port stood before its own part moves it, for every part alike.
@@ -58,16 +58,16 @@ namespace UtilityUplift
                 // Only parts simulated as physics objects are moved, and null entries are skipped.
                 if (component != null && component.Model.PhysicsMode == PartPhysicsModes.Physics)
                 {
-                    deltaRotation2.Normalize();
+                    deltaRotation.Normalize();
                     System.Console.Write("Angle is: " + currentAngle.ToString());
-                    System.Console.Write(deltaRotation2);
+                    System.Console.Write(deltaRotation);
                     //Rotate and position the part
                     Transform viewTransform = component.transform;
                     // Part offset from the docking transform, reused below to rotate about that
                     // transform.
-                    Vector3 targetPosition = viewTransform.position - dockingPosition;
-                    Quaternion lhs = rotationBetweenTransforms * viewTransform.rotation; //Pitch and Yaw toward Target
-                    Vector3 vector3 = viewTransform.position + (rotationBetweenTransforms * targetPosition) + positionOffset;
+                    Vector3 partOffset = viewTransform.position - dockingPosition;
+                    Quaternion newRotation = rotationBetweenTransforms * viewTransform.rotation; //Pitch and Yaw toward Target
+                    Vector3 newPosition = viewTransform.position + (rotationBetweenTransforms * partOffset) + positionOffset;
 
                     //A part's position is governed by its view transform's position - which may have child parts whose view transforms are offset from the part behaviour's positions - this code is there to handly objects with multiple parts that are assembled within the game!
                     PartBehavior[] partBehaviorChildren = ((Component)component.transform).GetComponentsInChildren<PartBehavior>();
@@ -88,8 +88,8 @@ namespace UtilityUplift
 
                     // Moving the parent carries its children with it, so their saved local poses
                     // are written back afterwards.
-                    viewTransform.SetPositionAndRotation(vector3, lhs);
-                    viewTransform.position -= targetPosition;
+                    viewTransform.SetPositionAndRotation(newPosition, newRotation);
+                    viewTransform.position -= partOffset;
                     for (int index = 0; index < partBehaviorChildren.Length; ++index)
                     {
                         // The part itself is skipped here because it was placed above, and its
