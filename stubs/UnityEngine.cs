@@ -105,11 +105,7 @@ namespace UnityEngine
         public static void Log(object message) => Console.WriteLine(message);
     }
 
-    public class Object
-    {
-    }
-
-    public class Component : Object
+    public class Component
     {
         private Transform attachedTo;
 

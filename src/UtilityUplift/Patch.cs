@@ -70,9 +70,9 @@ namespace UtilityUplift
                     Vector3 newPosition = viewTransform.position + (rotationBetweenTransforms * partOffset) + positionOffset;
 
                     //A part's position is governed by its view transform's position - which may have child parts whose view transforms are offset from the part behaviour's positions - this code is there to handly objects with multiple parts that are assembled within the game!
-                    PartBehavior[] partBehaviorChildren = ((Component)component.transform).GetComponentsInChildren<PartBehavior>();
-                    Vector3[] arrangedChildPositions = (Vector3[])null;
-                    Quaternion[] arrangedChildRotations = (Quaternion[])null;
+                    PartBehavior[] partBehaviorChildren = component.transform.GetComponentsInChildren<PartBehavior>();
+                    Vector3[] arrangedChildPositions = null;
+                    Quaternion[] arrangedChildRotations = null;
                     // Local poses are saved only when children exist besides the part itself,
                     // because GetComponentsInChildren includes the part's own behaviour.
                     if (partBehaviorChildren.Length > 1)
@@ -81,8 +81,8 @@ namespace UtilityUplift
                         arrangedChildRotations = new Quaternion[partBehaviorChildren.Length];
                         for (int index = 0; index < partBehaviorChildren.Length; ++index)
                         {
-                            arrangedChildPositions[index] = ((Component)partBehaviorChildren[index]).transform.localPosition;
-                            arrangedChildRotations[index] = ((Component)partBehaviorChildren[index]).transform.localRotation;
+                            arrangedChildPositions[index] = partBehaviorChildren[index].transform.localPosition;
+                            arrangedChildRotations[index] = partBehaviorChildren[index].transform.localRotation;
                         }
                     }
 
@@ -94,10 +94,10 @@ namespace UtilityUplift
                     {
                         // The part itself is skipped here because it was placed above, and its
                         // slot holds no saved pose when the arrays stay null.
-                        if ((UnityEngine.Object)partBehaviorChildren[index] != (UnityEngine.Object)component)
+                        if (partBehaviorChildren[index] != component)
                         {
-                            ((Component)partBehaviorChildren[index]).transform.localPosition = arrangedChildPositions[index];
-                            ((Component)partBehaviorChildren[index]).transform.localRotation = arrangedChildRotations[index];
+                            partBehaviorChildren[index].transform.localPosition = arrangedChildPositions[index];
+                            partBehaviorChildren[index].transform.localRotation = arrangedChildRotations[index];
                             partBehaviorChildren[index].ViewObject.Rigidbody.RefreshDriver();
                         }
                     }
