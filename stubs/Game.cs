@@ -64,7 +64,6 @@ namespace KSP.Modules
 {
     public class Module_DockingNode : Component
     {
-        public PartBehavior part;
         public PartOwner partOwner;
 
         protected Transform GetDockingTransform()

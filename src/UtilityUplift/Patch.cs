@@ -24,15 +24,11 @@ namespace UtilityUplift
         [HarmonyPatch(typeof(Module_DockingNode), nameof(Module_DockingNode.AlignToTransform))]
         public static void Prefix(Module_DockingNode __instance, Transform otherDockingTransform, float forwardOffsetScalar)
         {
-            var part = __instance.part;
-
-
             //This is a trick to grab protected fields and methods in an unpublicised library and run them ourselves!
             MethodInfo dynMethod = typeof(Module_DockingNode).GetMethod("GetDockingTransform",
                               BindingFlags.NonPublic | BindingFlags.Instance);
 
             //Define Variables
-            var otherPartBehavior = __instance;
             // Invoke throws if GetDockingTransform is not found, since dynMethod would then be
             // null.
             Transform transform = (UnityEngine.Transform)dynMethod.Invoke(__instance, null); //Transform that is to be aligned by the docker to it's awaiting target along shortest possible route
@@ -52,7 +48,7 @@ namespace UtilityUplift
             otherDockingTransform.Rotate(0f, 0f, currentAngle, Space.Self);
             // Where the port stood before its own part moves it, for every part alike.
             Vector3 dockingPosition = transform.position;
-            foreach (var component in otherPartBehavior.partOwner.Parts)
+            foreach (var component in __instance.partOwner.Parts)
             {
                
                 // Only parts simulated as physics objects are moved, and null entries are skipped.

@@ -43,8 +43,7 @@ namespace UtilityUplift
             base.OnInitialized();
             // Patches are applied from a new plugin object, and ApplyHarmonyPatches uses no
             // instance state.
-            var UtilityUpliftPlugin = new UtilityUpliftPlugin();
-            UtilityUpliftPlugin.ApplyHarmonyPatches();
+            new UtilityUpliftPlugin().ApplyHarmonyPatches();
             UnityEngine.Debug.Log("UtilityUplift Initialized");
             // Instance is only set after patching, so it stays null until initialisation finishes.
             Instance = this;
